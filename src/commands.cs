@@ -32,9 +32,7 @@ namespace LanlaVan.Flatten
         }
         public static int CnFlatten(Database db)
         {
-            // The count starts at 1 minus the layout count, so the result is the unhandled
-            // entities less (layouts - 1). With 3 layouts and 5 unhandled entities, it returns 3.
-            int hsShapesNotFlatten = 1-Autodesk.AutoCAD.DatabaseServices.LayoutManager.Current.LayoutCount ;
+            int hsShapesNotFlatten = 0;
             using (var tr = db.TransactionManager.StartTransaction())
             {
                 var hslock = db.UnlockAllLayers();
