@@ -32,10 +32,10 @@ namespace LanlaVan.Flatten
         }
         public static int CnFlatten(Database db)
         {
-            int hsShapesNotFlatten = 0;
+            int shapesNotFlattened = 0;
             using (var tr = db.TransactionManager.StartTransaction())
             {
-                var hslock = db.UnlockAllLayers();
+                var lockedLayers = db.UnlockAllLayers();
                 foreach (var shape in db.BlockTableId
                                        .GetObject<BlockTable>()
                                        .GetObjects<BlockTableRecord>()
@@ -67,16 +67,16 @@ namespace LanlaVan.Flatten
                             case "Wipeout": (shape as RasterImage).Flatten(); break;
                             case "Solid": (shape as Solid).Flatten(tr); break;
                             case "MLeader": (shape as MLeader).Flatten(); break;
-                            default: hsShapesNotFlatten++ ; break;
+                            default: shapesNotFlattened++ ; break;
                         }
                 }
 
                 // The layers are relocked from the saved state before commit, so the relock is
                 // saved along with the geometry changes.
-                db.LockLayers(hslock);
+                db.LockLayers(lockedLayers);
                 tr.Commit();
             }
-            return hsShapesNotFlatten;
+            return shapesNotFlattened;
         }
         private static bool IsActivated()
         {
