@@ -85,9 +85,9 @@ namespace LanlaVan.Flatten
             // The document is locked while the LISP function is invoked.
             using (doc.LockDocument())
             {
-                var filter = new ResultBuffer();
-                filter.Add(new TypedValue((int)LispDataType.Text, "gc:validapp"));
-                var result = Autodesk.AutoCAD.ApplicationServices.Core.Application.Invoke(filter);
+                var args = new ResultBuffer();
+                args.Add(new TypedValue((int)LispDataType.Text, "gc:validapp"));
+                var result = Autodesk.AutoCAD.ApplicationServices.Core.Application.Invoke(args);
                 if (result == null) return false;
                 // Only a T atom as the first result counts as activated. Any other value, or a
                 // null result, means not activated.
