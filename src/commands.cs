@@ -81,7 +81,6 @@ namespace LanlaVan.Flatten
         private static bool IsActivated()
         {
             var doc = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
-            var ed = doc.Editor;
             // The document is locked while the LISP function is invoked.
             using (doc.LockDocument())
             {
@@ -91,8 +90,7 @@ namespace LanlaVan.Flatten
                 if (result == null) return false;
                 // Only a T atom as the first result counts as activated. Any other value, or a
                 // null result, means not activated.
-                var valueTest = result.AsArray()[0].TypeCode == (short)LispDataType.T_atom;
-                return valueTest;
+                return result.AsArray()[0].TypeCode == (short)LispDataType.T_atom;
             }
         }
     }
